@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Durable : MonoBehaviour
+{
+    public int bonusStrength;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Quit : MonoBehaviour
+{
+    public void QuitGame()
+    {
+        Application.Quit();
+    }
+}

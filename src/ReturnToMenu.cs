@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class ReturnToMenu : MonoBehaviour
+{
+    public static void Return()
+    {
+        PlayerInventory.ClearCrafting();
+        SceneManager.LoadScene(0);
+    }
+}
