@@ -109,8 +109,6 @@ public class Miner : MonoBehaviour
                     Block block = hit.transform.gameObject.GetComponentInParent<Block>();
                     if (block != null)
                     {
-                        block.Mine();
-
                         string bAlt = block.GetComponentInChildren<BlockDetails>().alternate;
                         if (bAlt.Length > 0)
                         {
@@ -120,6 +118,7 @@ public class Miner : MonoBehaviour
                         {
                             inventory.AddItem(block.typeName);
                         }
+                        block.Mine();
                     }else
                     {
                         Enemy enemy = hit.transform.gameObject.GetComponent<Enemy>();

@@ -45,3 +45,10 @@ public class PlayerData
     public int health;
     public float time;
 }
+
+[Serializable]
+public class WorldData
+{
+    public List<string> blocks = new List<string>();
+    public List<EnemyData> enemies = new List<EnemyData>();
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class Enemy : MonoBehaviour
+{
+    //Who enemies chase and hurt
+    public static GameObject target;
+
+    public float health = 3;
+    [SerializeField]
+    private int damage = 1;
+    [SerializeField]
+    private float reach = 1.5f;
+    [SerializeField]
+    private float delay = 1;
+    private float timeSinceLastAttack;
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (Overlord.paused) return;
+        timeSinceLastAttack += Time.deltaTime;
+        if (timeSinceLastAttack > delay && Vector3.Distance(transform.position, target.transform.position) <= reach)
+        {
+            timeSinceLastAttack = 0;
+            target.GetComponent<Player>().Damage(damage);
+        }
+    }
+
+    public void PlayerDamage(float amount)
+    {
+        health -= amount;
+        if (health <= 0)
+        {
+            Destroy(gameObject);
+        }
+    }
+}

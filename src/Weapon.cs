@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class Weapon : MonoBehaviour
+{
+    //x: damage, z: seconds between attacks
+    [SerializeField]
+    private Vector3 stats = new Vector3(1, 0, 0);
+
+    public Vector3 GetStats()
+    {
+        return stats;
+    }
+}
