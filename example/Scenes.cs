@@ -61,13 +61,13 @@ public static class Scenes
         Text("Loading", null, "Loading...");
     }
 
-    // A block prefab: collider, details, weapon stats and a blank mesh.
-    private static GameObject Block(string name, float value, string alternate = "", float damage = 1, float delay = .25f)
+    // A block prefab: collider, details, weapon and a blank mesh.
+    private static GameObject Block(string name, float value, string alternate = "")
     {
         GameObject block = Make(name, active: false);
         block.AddComponent<BoxCollider>();
         Add<BlockDetails>(block, "value", value, "alternate", alternate);
-        Add<Weapon>(block, "stats", new Vector3(damage, 0, delay));
+        block.AddComponent<Weapon>();
         Add<MeshUnifier>(block, "meshRoot", Make("Mesh", block));
         return block;
     }
@@ -84,7 +84,7 @@ public static class Scenes
     {
         var blocks = new List<GameObject>
         {
-            Block("stone", 2, "", 2, .5f), Block("iron", 4, "extracter"), Block("coal", 3, "torch"), Block("water", 1), Block("small water", 1, "none"),
+            Block("stone", 2), Block("iron", 4, "extracter"), Block("coal", 3, "torch"), Block("water", 1), Block("small water", 1, "none"),
             Block("dirt", 1), Block("grass", 1, "dirt"), Block("torch", 2), Block("extracter", 5)
         };
         foreach (GameObject water in blocks.GetRange(3, 2))
@@ -97,7 +97,7 @@ public static class Scenes
         blocks[8].AddComponent<Interactable>().Action.AddListener(extracter.SetItem);
 
         // The player first: its Miner holds the block prefabs that the others look up.
-        GameObject player = Body("Player", 7);
+        GameObject player = Body("Player", 6);
         var health = Add<Player>(player, "health", 10, "minY", -5);
         player.AddComponent<PlayerIdentifier>();
         Add<PlayerInventory>(player, "blockPreviews", blocks.Select(b => new Sprite { name = b.name }).ToArray());
@@ -117,7 +117,7 @@ public static class Scenes
         cell.AddComponent<Block>();
         enemy.AddComponent<Enemy>();
         enemy.AddComponent<ChasingEnemy>();
-        Add<Spawner>(world, "cell", cell, "layers", new[] { "stone", "iron", "coal", "water", "dirt", "grass" }, "worldScale", 10, "height", 9, "enemyPrefabs", new[] { enemy });
+        Add<Spawner>(world, "cell", cell, "layers", new[] { "stone", "water", "iron", "coal", "grass" }, "worldScale", 10, "height", 8, "enemyPrefabs", new[] { enemy });
         meteor.AddComponent<BoxCollider>();
         Add<Rigidbody>(meteor, "useGravity", false);
         Add<Meteor>(meteor, "speed", 20f);

@@ -9,12 +9,11 @@ public class Enemy : MonoBehaviour
     [SerializeField]
     private int damage = 1;
     [SerializeField]
-    private float reach = 1.5f;
+    private float reach = 2;
     [SerializeField]
     private float delay = 1;
     private float timeSinceLastAttack;
 
-    // Update is called once per frame
     void Update()
     {
         if (Overlord.paused) return;

@@ -13,13 +13,11 @@ public class FirstPersonMovement : MonoBehaviour
     private float verticalSpeed;
     private CharacterController controller;
 
-    // Start is called before the first frame update
     void Start()
     {
         controller = GetComponent<CharacterController>();
     }
 
-    // Update is called once per frame
     void Update()
     {
         if (Overlord.paused) return;

@@ -6,7 +6,6 @@ public class HeldObject : MonoBehaviour
     private float swingAngle = 40;
     private float tilt;
 
-    // Update is called once per frame
     void Update()
     {
         tilt = Mathf.Lerp(tilt, 0, 10 * Time.deltaTime);

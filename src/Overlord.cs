@@ -17,14 +17,11 @@ public class Overlord : MonoBehaviour
 
     [SerializeField]
     private float dayLength = 120;
-    [SerializeField]
-    private float pickupDistance = 1.5f;
 
     private static DropData drops;
     private static List<GameObject> dropObjects = new List<GameObject>();
     private static string dropPath;
 
-    // Start is called before the first frame update
     void Start()
     {
         instance = this;
@@ -46,7 +43,6 @@ public class Overlord : MonoBehaviour
         SaveDrops();
     }
 
-    // Update is called once per frame
     void Update()
     {
         if (paused) return;
@@ -60,7 +56,7 @@ public class Overlord : MonoBehaviour
         //Hand drops the player walked up to over to their inventory
         for (int i = dropObjects.Count - 1; i >= 0; i--)
         {
-            if (Vector3.Distance(dropObjects[i].transform.position, player.transform.position) <= pickupDistance)
+            if (Vector3.Distance(dropObjects[i].transform.position, player.transform.position) <= 1.5f)
             {
                 player.GetComponent<PlayerInventory>().AddItem(drops.items[i]);
                 Destroy(dropObjects[i]);

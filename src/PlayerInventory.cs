@@ -38,7 +38,6 @@ public class PlayerInventory : MonoBehaviour
     public void RemoveItem(string name)
     {
         int index = items.IndexOf(name);
-        if (index < 0) return;
         counts[index]--;
         if (counts[index] <= 0)
         {

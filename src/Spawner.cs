@@ -28,14 +28,12 @@ public class Spawner : MonoBehaviour, PeriodicSaver
 
     public int saveCount { get; set; }
 
-    // Start is called before the first frame update
     void Start()
     {
         dataPath = Application.persistentDataPath + "/World.savedata";
         StartCoroutine(Build());
     }
 
-    // Update is called once per frame
     void Update()
     {
         if (loaded) ((PeriodicSaver)this).TrySave();
@@ -73,10 +71,7 @@ public class Spawner : MonoBehaviour, PeriodicSaver
         {
             foreach (EnemyData enemy in data.enemies)
             {
-                foreach (GameObject prefab in enemyPrefabs)
-                {
-                    if (prefab.name == enemy.type) AddEnemy(prefab, enemy.position).health = enemy.health;
-                }
+                AddEnemy(System.Array.Find(enemyPrefabs, prefab => prefab.name == enemy.type), enemy.position).health = enemy.health;
             }
         }
         else

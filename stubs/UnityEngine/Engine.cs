@@ -11,17 +11,8 @@ namespace UnityEngine;
 // The host's side of the engine: it runs the frames.
 public static class Engine
 {
-    internal class Routine
-    {
-        public MonoBehaviour owner;
-        public IEnumerator steps;
-        public float wake;
-    }
-
     internal static List<GameObject> objects = new List<GameObject>(), doomed = new List<GameObject>();
-    private static List<Routine> routines = new List<Routine>();
-    // Counts changes of the scene's objects, for the physics to know when to look them up again.
-    internal static int changes;
+    private static List<(MonoBehaviour owner, IEnumerator steps, float wake)> routines = new();
 
     // Start (once) and Update of active behaviours, coroutines, physics, destroys, then a pending scene load.
     public static void Frame()
@@ -33,10 +24,10 @@ public static class Engine
             behaviour.Send("Start");
         }
         foreach (MonoBehaviour behaviour in behaviours.Where(b => b.started && Runs(b))) behaviour.Send("Update");
-        foreach (Routine routine in routines.ToList().Where(r => Runs(r.owner) && r.wake <= Time.time))
+        foreach (var routine in routines.ToList().Where(r => Runs(r.owner) && r.wake <= Time.time))
         {
             routines.Remove(routine);
-            Step(routine);
+            Step(routine.owner, routine.steps);
         }
         Physics.Step();
         doomed.ForEach(Remove);
@@ -55,19 +46,12 @@ public static class Engine
 
     private static bool Runs(MonoBehaviour behaviour) => !behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
 
-    internal static void Step(Routine routine)
+    internal static void Step(MonoBehaviour owner, IEnumerator steps)
     {
-        try
-        {
-            if (!routine.steps.MoveNext()) return;
-        }
-        catch (Exception e)
-        {
-            Debug.LogException(e);
-            return;
-        }
-        routine.wake = Time.time + (routine.steps.Current is WaitForSeconds wait ? wait.seconds : 0);
-        routines.Add(routine);
+        bool running = false;
+        try { running = steps.MoveNext(); }
+        catch (Exception e) { Debug.Log(e); }
+        if (running) routines.Add((owner, steps, Time.time + (steps.Current is WaitForSeconds wait ? wait.seconds : 0)));
     }
 
     private static void Remove(GameObject gameObject)
@@ -81,7 +65,6 @@ public static class Engine
             }
             t.gameObject.destroyed = true;
             t.gameObject.components.ForEach(c => c.destroyed = true);
-            changes++;
         }
         gameObject.transform.Attach(null);
     }
@@ -93,13 +76,19 @@ public static class Time
     internal static float time;
 }
 
-// Set by the host each frame: keys held ("w", "space", "mouse0", "1"...), keys pressed this frame, axes.
+// Set by the host each frame: keys held ("w", "mouse0", "1"...), keys pressed this frame, mouse axes.
 public static class Input
 {
     public static HashSet<string> keys = new HashSet<string>(), keysDown = new HashSet<string>();
     public static Dictionary<string, float> axes = new Dictionary<string, float>();
 
-    public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
+    // Unity's input settings: the movement axes follow WASD.
+    public static float GetAxis(string axisName) => axisName switch
+    {
+        "Horizontal" => (GetKey("d") ? 1 : 0) - (GetKey("a") ? 1 : 0),
+        "Vertical" => (GetKey("w") ? 1 : 0) - (GetKey("s") ? 1 : 0),
+        _ => axes.GetValueOrDefault(axisName)
+    };
     public static float GetAxisRaw(string axisName) => GetAxis(axisName);
     public static bool GetKey(string key) => keys.Contains(key);
     public static bool GetKeyDown(string key) => keysDown.Contains(key);
@@ -117,7 +106,6 @@ public static class Cursor
 public static class Debug
 {
     public static void Log(object message) => Console.Error.WriteLine(message);
-    public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
 }
 
 public static class Application

@@ -25,7 +25,6 @@ public struct Vector3
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => a * (1 / d);
     public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
 }
@@ -57,17 +56,15 @@ public struct Quaternion
         return new Vector3(r.X, r.Y, r.Z);
     }
 
-    // Back from the rotation matrix of Euler's order; looking straight up or down leaves no roll.
+    // From the rotation matrix of Euler's order; nothing in the game turns about z, so that angle is left at 0.
     public Vector3 eulerAngles
     {
         get
         {
             var (x, y, z, w) = (value.X, value.Y, value.Z, value.W);
-            double m12 = 2 * (y * z - w * x);
-            bool straight = Math.Abs(m12) > 0.9999;
-            double yaw = straight ? Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)) : Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
-            double roll = straight ? 0 : Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
-            return new Vector3(Degrees(Math.Asin(Math.Clamp(-m12, -1, 1))), Degrees(yaw), Degrees(roll));
+            double m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
+            double yaw = Math.Abs(m12) > 0.9999 ? Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)) : Math.Atan2(m02, m22);
+            return new Vector3(Degrees(Math.Atan2(-m12, Math.Sqrt(m02 * m02 + m22 * m22))), Degrees(yaw), 0);
         }
     }
 
@@ -94,5 +91,4 @@ public static class Random
 {
     private static readonly System.Random generator = new System.Random();
     public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
-    public static int Range(int min, int max) => generator.Next(min, max);
 }

@@ -17,8 +17,6 @@ public class Object
     public static bool operator ==(Object a, Object b) => Alive(a) || Alive(b) ? ReferenceEquals(a, b) : true;
     public static bool operator !=(Object a, Object b) => !(a == b);
     private static bool Alive(Object o) => o is not null && !o.destroyed;
-    public override bool Equals(object other) => ReferenceEquals(this, other);
-    public override int GetHashCode() => base.GetHashCode();
 
     public static void Destroy(Object o)
     {
@@ -84,17 +82,12 @@ public class GameObject : Object
     public bool activeSelf => active;
     public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
-    public void SetActive(bool value)
-    {
-        active = value;
-        Engine.changes++;
-    }
+    public void SetActive(bool value) => active = value;
 
     public T AddComponent<T>() where T : Component, new()
     {
         var component = new T { gameObject = this };
         components.Add(component);
-        Engine.changes++;
         return component;
     }
 
@@ -123,15 +116,15 @@ public class MonoBehaviour : Behaviour
     internal bool started;
     private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
-    public void StartCoroutine(IEnumerator routine) => Engine.Step(new Engine.Routine { owner = this, steps = routine });
+    public void StartCoroutine(IEnumerator routine) => Engine.Step(this, routine);
 
-    // Calls a message such as Update by name, private ones too; an exception is logged and the frame goes on.
+    // Calls a message such as Update by name, private ones too; an exception is logged.
     internal void Send(string message, object argument = null)
     {
         if (!messages.TryGetValue((GetType(), message), out MethodInfo method))
             messages[(GetType(), message)] = method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         try { method?.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { argument }); }
-        catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        catch (TargetInvocationException e) { Debug.Log(e.InnerException); }
     }
 }
 
@@ -179,13 +172,11 @@ public class Transform : Component
         parent?.children.Remove(this);
         parent = newParent;
         newParent?.children.Add(this);
-        Engine.changes++;
     }
 
     internal IEnumerable<Transform> Walk() => children.ToList().SelectMany(c => c.Walk()).Prepend(this);
 }
 
-[AttributeUsage(AttributeTargets.Field)]
 public class SerializeField : Attribute
 {
 }

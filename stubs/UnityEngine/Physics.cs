@@ -8,14 +8,14 @@ namespace UnityEngine;
 public struct LayerMask
 {
     // The project's layers.
-    private static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "Hand", "Water", "UI" };
+    private static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", "Hand" };
     public int value;
 
     public static int NameToLayer(string layerName) => Array.IndexOf(layers, layerName);
     public static implicit operator int(LayerMask mask) => mask.value;
 }
 
-public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+public enum QueryTriggerInteraction { Ignore, Collide }
 
 public struct RaycastHit
 {
@@ -28,15 +28,15 @@ public class Collision
     public GameObject gameObject;
 }
 
+// A box: rotation and scale are left out, as the blocks only turn about y by quarters.
 public class Collider : Component
 {
     public bool enabled = true;
     public bool isTrigger;
-    internal Vector3 center, size = new Vector3(1, 1, 1);
-    internal (Vector3 min, Vector3 max) Bounds() => (transform.position + center - size / 2, transform.position + center + size / 2);
+    internal Vector3 size = new Vector3(1, 1, 1);
+    internal (Vector3 min, Vector3 max) Bounds() => (transform.position - size / 2, transform.position + size / 2);
 }
 
-// Rotation and scale are left out of the bounds: the blocks only turn about y by quarters.
 public class BoxCollider : Collider
 {
 }
@@ -51,9 +51,6 @@ public class Rigidbody : Component
 public class CharacterController : Collider
 {
     public bool isGrounded;
-    public CharacterController() => (height, radius) = (2, .5f);
-    public float height { get => size.y; set => size.y = value; }
-    public float radius { get => size.x / 2; set => size.x = size.z = value * 2; }
 
     // Moves axis by axis; an axis that would run into a solid collider is left out.
     public void Move(Vector3 motion)
@@ -77,14 +74,7 @@ public class CharacterController : Collider
 public static class Physics
 {
     private static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
-    private static Collider[] colliders;
-    private static int looked = -1;
-
-    private static IEnumerable<Collider> Colliders()
-    {
-        if (looked != Engine.changes) (colliders, looked) = (Object.FindObjectsOfType<Collider>(), Engine.changes);
-        return colliders.Where(c => c.enabled && !c.destroyed);
-    }
+    private static IEnumerable<Collider> Colliders() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled);
 
     private static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b) =>
         a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z;
@@ -123,7 +113,7 @@ public static class Physics
         return hit.transform is not null;
     }
 
-    // Moves the bodies, then sends the contact messages of each body with the colliders it overlaps.
+    // Moves the bodies, then sends the contact messages.
     internal static void Step()
     {
         foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
@@ -132,7 +122,7 @@ public static class Physics
             body.transform.position += body.velocity * Time.deltaTime;
         }
         var now = new HashSet<(Collider, Collider)>();
-        foreach (Collider body in Colliders().Where(c => c is CharacterController || c.GetComponent<Rigidbody>() != null).ToList())
+        foreach (Collider body in Colliders().Where(c => c is CharacterController || c.GetComponent<Rigidbody>() != null))
             foreach (Collider other in Touching(body))
                 if (!now.Contains((other, body))) now.Add((body, other));
         foreach (var (a, b) in now.Concat(contacts.Except(now)))

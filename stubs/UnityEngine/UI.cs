@@ -39,7 +39,7 @@ namespace UnityEngine.Events
             foreach (UnityAction listener in listeners.ToList()) listener();
         }
 
-        // For Instantiate: listeners on objects of the copied hierarchy are pointed at their copies.
+        // For Instantiate: listeners on copied objects point at the copies.
         internal UnityEvent Copy(Dictionary<object, object> copies) => new UnityEvent
         {
             listeners = listeners.Select(l => l.Target != null && copies.TryGetValue(l.Target, out object target)
