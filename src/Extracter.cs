@@ -56,6 +56,7 @@ public class Extracter : MonoBehaviour
 
     public void SetItem()
     {
+        if (Miner.GetEquippedItemName() == "null") return;
         itemGenerating = Miner.GetEquippedItemName();
         generating = Miner.GetBlock(itemGenerating);
         spawnTime = generating.GetComponentInChildren<BlockDetails>().value * 10;

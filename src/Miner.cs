@@ -39,7 +39,7 @@ public class Miner : MonoBehaviour
         instance = this;
     }
 
-    private void awake()
+    private void Awake()
     {
         blocks = instanceBlocks;
     }

@@ -43,7 +43,7 @@ public class GameTests : IDisposable
         return Play($"look {yaw} {pitch}", "show", "hold mouse0 1", "show", "hold mouse0 2", $"look {-yaw} {-pitch}");
     }
 
-    // Mines six cells ahead: dirt, torch, extracter; puts an extracter in the first pit, sets it to dirt, steps back.
+    // Mines dirt, torch, extracter; places the extracter ahead, sets it to dirt, steps back.
     private static void SetExtracterToDirt() =>
         Play("look 0 -5", "hold mouse0 70", "hold 3 1", "look 0 -2.44", "hold mouse1 1", "hold 1 1", "hold e 1", "hold s 10");
 
@@ -148,7 +148,8 @@ public class GameTests : IDisposable
         NewGame();
         KillEnemy();
         SetExtracterToDirt();
-        Play("wait 500", "hold escape 1", "click Continue", "wait 15", "click Begin");
+        Play("wait 500", "hold escape 1", "click Continue", "wait 15", "click Begin", "look 0 -4", "hold e 1");
+        Assert.Contains("dirt", File.ReadAllText(saves + "/Extracters/EXTR_546"));
         Assert.Contains("Hotbar: [dirt]", Play("hold w 10", "show"));
     }
 

@@ -14,10 +14,11 @@ public static class Engine
     internal static List<GameObject> objects = new List<GameObject>(), doomed = new List<GameObject>();
     private static List<(MonoBehaviour owner, IEnumerator steps, float wake)> routines = new();
 
-    // Start (once) and Update of active behaviours, coroutines, physics, destroys, then a pending scene load.
+    // Awake, Start (once) and Update of active behaviours, coroutines, physics, destroys, a pending load.
     public static void Frame()
     {
         MonoBehaviour[] behaviours = Object.FindObjectsOfType<MonoBehaviour>();
+        foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started && Runs(b))) behaviour.Send("Awake");
         foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started && Runs(b)))
         {
             behaviour.started = true;
@@ -76,7 +77,7 @@ public static class Time
     internal static float time;
 }
 
-// Set by the host each frame: keys held ("w", "mouse0", "1"...), keys pressed this frame, mouse axes.
+// Set by the host each frame: keys held, keys pressed this frame, mouse axes.
 public static class Input
 {
     public static HashSet<string> keys = new HashSet<string>(), keysDown = new HashSet<string>();

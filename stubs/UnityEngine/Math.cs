@@ -56,7 +56,7 @@ public struct Quaternion
         return new Vector3(r.X, r.Y, r.Z);
     }
 
-    // From the rotation matrix of Euler's order; nothing in the game turns about z, so that angle is left at 0.
+    // From the rotation matrix; nothing in the game turns about z, so z is 0.
     public Vector3 eulerAngles
     {
         get

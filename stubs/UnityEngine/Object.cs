@@ -26,7 +26,7 @@ public class Object
     public static T[] FindObjectsOfType<T>() =>
         Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
 
-    // Copies the hierarchy and its components; references into the original hierarchy point at the copies.
+    // Copies the hierarchy; references into it point at the copies.
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
     {
         var copies = new Dictionary<object, object>();

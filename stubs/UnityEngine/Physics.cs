@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: box-bound physics (raycasts, overlaps, contacts, bodies, the character controller).
+// Stand-in for the Unity engine: box physics (raycasts, overlaps, contacts, bodies, character controller).
 using System;
 using System.Collections.Generic;
 using System.Linq;

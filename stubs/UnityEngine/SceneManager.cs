@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: scenes by build index, each built by the builder the host registers.
+// Stand-in for the Unity engine: scenes by build index, built by the host's builders.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: sprites, UI images and buttons, events and TextMesh Pro text (no renderer).
+// Stand-in for the Unity engine: sprites, UI images and buttons, events and TextMesh Pro text.
 using System;
 using System.Collections.Generic;
 using System.Linq;
